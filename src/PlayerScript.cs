@@ -1,0 +1,7 @@
+using UnityEngine;
+using System;
+
+public class PlayerScript : MonoBehaviour
+{
+	public static event Action OnGameOver;
+}
