@@ -49,6 +49,7 @@ public class Program
 		hud.timepanel = Make("Timer Panel", true);
 		hud.hudItems = Make("Hud Items", true);
 		hud.pausePanel = Make("Pause Panel", false);
+		hud.fireButtons = Make("Fire Buttons", true);
 		hud.levelFailComplete = Make("Level Fail Complete", false);
 		hud.cameraEffect = Make("Kill Cam", false);
 		hud.player = Make("Player", true);
@@ -138,7 +139,7 @@ public class Program
 		Console.WriteLine("timer " + hud.timerText.text + " bar " + hud.TimerSprite.ClipRect.width.ToString("0.000")
 			+ " | cash " + hud.txtCash.text + " | health " + hud.player.GetComponent<HealthController>().health
 			+ " bar " + hud.healthBar.Value.ToString("0.00") + " " + hud.healthBar.GetComponent<tk2dRadialSprite>().color
-			+ " | hud " + Shown(hud.hudItems) + " pause " + Shown(hud.pausePanel) + " result " + Shown(hud.levelFailComplete)
+			+ " | hud " + Shown(hud.hudItems) + " fire " + Shown(hud.fireButtons) + " pause " + Shown(hud.pausePanel) + " result " + Shown(hud.levelFailComplete)
 			+ " | mission " + hud.missionDetail1.text + " " + hud.missionDetail.text + " " + Place(hud.MissionScreen) + " levelup " + Place(hud.LevelUp) + " " + hud.levelUpScreenVal.text
 			+ " rate " + Place(hud.RateUs) + " | timeScale " + Time.timeScale
 			+ " move " + (hud.player.GetComponent<CharacterController>().enabled ? "on" : "off")

@@ -32,7 +32,7 @@ public class HudScript : MonoBehaviour
 
 	private int collectedCash;
 	private bool levelOver = false;
-	private GameObject fireButtons;
+	public GameObject fireButtons;
 
 	public AnimateTweenUsingPositionArray RateUs;
 
