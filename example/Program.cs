@@ -138,7 +138,7 @@ public class Program
 	{
 		Console.WriteLine("timer " + hud.timerText.text + " bar " + hud.TimerSprite.ClipRect.width.ToString("0.000")
 			+ " | cash " + hud.txtCash.text + " | health " + hud.player.GetComponent<HealthController>().health
-			+ " bar " + hud.healthBar.Value.ToString("0.00") + " " + hud.healthBar.GetComponent<tk2dRadialSprite>().color
+			+ " bar " + hud.healthBar.Value.ToString("0.00") + (hud.healthBar.GetComponent<tk2dRadialSprite>().color.Equals(Color.red) ? " red" : " white")
 			+ " | hud " + Shown(hud.hudItems) + " fire " + Shown(hud.fireButtons) + " pause " + Shown(hud.pausePanel) + " result " + Shown(hud.levelFailComplete)
 			+ " | mission " + hud.missionDetail1.text + " " + hud.missionDetail.text + " " + Place(hud.MissionScreen) + " levelup " + Place(hud.LevelUp) + " " + hud.levelUpScreenVal.text
 			+ " rate " + Place(hud.RateUs) + " | timeScale " + Time.timeScale

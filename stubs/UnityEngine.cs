@@ -26,12 +26,10 @@ namespace UnityEngine
 
 	public struct Rect
 	{
-		public float x, y, width, height;
+		public float width, height;
 
 		public Rect(float x, float y, float width, float height)
 		{
-			this.x = x;
-			this.y = y;
 			this.width = width;
 			this.height = height;
 		}
@@ -48,11 +46,6 @@ namespace UnityEngine
 			this.g = g;
 			this.b = b;
 			this.a = a;
-		}
-
-		public override string ToString()
-		{
-			return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")";
 		}
 	}
 
@@ -71,7 +64,7 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		public static string loadedLevelName, openedURL;
+		public static string loadedLevelName;
 
 		public static void LoadLevel(string name)
 		{
@@ -81,7 +74,6 @@ namespace UnityEngine
 
 		public static void OpenURL(string url)
 		{
-			openedURL = url;
 			Debug.Log("OpenURL " + url);
 		}
 	}
