@@ -102,12 +102,12 @@ public class HudScript : MonoBehaviour
 
 	public void onTimePicked(int val)
 	{
-		// Picked-up time extends the countdown and sets the bar's drain rate from the time now
-		// left. With 30 s left, +10 gives 40 and rate 1/40 per second.
+		// Picked-up time extends the countdown and the bar left drains over the time now left.
+		// With half the bar and 30 s left, +10 gives 40 and rate 0.5/40 per second.
 		TimeToComplete_Timer += val;
 
 		//time bar
-		rate = 1f / (TimeToComplete_Timer*1f);
+		rate = i_timerBar / (TimeToComplete_Timer*1f);
 		
 	}
 	
@@ -324,6 +324,7 @@ public class HudScript : MonoBehaviour
 	
 	public void gameOver()
 	{
+		if (levelOver) return;
 		playerLoose.Play();
 		BGMusic.Stop();
 		

@@ -155,6 +155,7 @@ public class HudTests
 		Assert.Equal(enemy.defaultLocation, enemy.transform.localPosition);
 		Assert.Equal(0.1f, Time.timeScale);
 		Engine.Run(5.1f);
+		hud.onPlayerHit(0, 100);
 		Assert.Equal(1, Time.timeScale);
 		Assert.False(hud.levelFailComplete.activeSelf);
 		Engine.Run(3.5f);
