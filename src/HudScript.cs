@@ -107,7 +107,7 @@ public class HudScript : MonoBehaviour
 		TimeToComplete_Timer += val;
 
 		//time bar
-		rate = i_timerBar / (TimeToComplete_Timer*1f);
+		rate = i_timerBar / TimeToComplete_Timer;
 		
 	}
 	
@@ -155,7 +155,7 @@ public class HudScript : MonoBehaviour
 	{
 		// The bar drains from full width 1 to 0 over timeToComplete seconds of scaled time. With
 		// 60 s, rate is 1/60, so about 0.0167 per second.
-		rate = 1f / (timeToComplete*1f);
+		rate = 1f / timeToComplete;
 		i_timerBar = 1f;		
 		while (i_timerBar>0){
 
